@@ -140,10 +140,10 @@ public static class Scenes
                 "targetRenderer", questScreen, "newMaterial", Mat("Screen_Keypad"), "dialogueLine", "Код принят");
         }
 
-        Add<TextMeshPro>(Obj("TempDisplay", tempStep, 0, 0.5f, 0));
+        TextMeshPro display = Add<TextMeshPro>(Obj("TempDisplay", tempStep, 0, 0.5f, 0));
         TextMeshPro needed = Add<TextMeshPro>(Obj("TempNeeded", tempStep, 0, 0.7f, 0), "text", "23");
         GameObject plus = Box("TempPlus", tempStep, 0, 0.2f, 0, 0.15f, 0.15f, 0.05f), minus = Box("TempMinus", tempStep, 0, -0.1f, 0, 0.15f, 0.15f, 0.05f);
-        TemperatureController temperature = Add<TemperatureController>(tempStep, "temperatureText", tempStep.transform.Find("TempDisplay").GetComponent<TextMeshPro>(),
+        TemperatureController temperature = Add<TemperatureController>(tempStep, "temperatureText", display,
             "NeedtemperatureText", needed, "targetCollider1", plus.GetComponent<Collider>(), "targetCollider2", minus.GetComponent<Collider>(),
             "nextTriggerObject", valveStep, "subtitleText", subtitles, "voiceAudioSource", voice, "voiceClip", Clip("TempVoice"),
             "Next", valveStep.GetComponent<MeshRenderer>(), "origMaterial", lit, "targetRenderer", questScreen, "newMaterial", Mat("Screen_Temp"));

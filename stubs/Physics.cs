@@ -93,11 +93,13 @@ namespace UnityEngine
         public void Move(Vector3 motion)
         {
             transform.position += motion;
+            List<Collider> solids = Physics.Solids(this).ToList();
             for (int i = 0; i < 3; i++)
-                foreach (Collider o in Physics.Solids(this))
+                foreach (Collider o in solids)
                     foreach (Vector3 s in Spheres())
                         if (o.Push(s, radius, out Vector3 push)) transform.position += push;
-            var now = new HashSet<Collider>(Physics.All().Where(o => o.isTrigger && o != this && Spheres().Any(s => o.Push(s, radius, out _))));
+            Vector3[] at = Spheres();
+            var now = new HashSet<Collider>(Physics.All().Where(o => o.isTrigger && o != this && at.Any(s => o.Push(s, radius, out _))));
             foreach (Collider t in now.Where(t => !touching.Contains(t)).ToList()) Physics.Tell(t, "OnTriggerEnter", this);
             foreach (Collider t in touching.Where(t => !now.Contains(t) && t.Live).ToList()) Physics.Tell(t, "OnTriggerExit", this);
             touching.Clear();

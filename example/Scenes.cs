@@ -227,7 +227,7 @@ public static class Scenes
             "audioSource", Add<AudioSource>(end, "playOnAwake", false), "dramaticHitClip", Clip("DramaticHit"));
         Add<DropdownSample>(Obj("DropdownSample"), "text", dropdownResult, "dropdownWithoutPlaceholder", dropdownA, "dropdownWithPlaceholder", dropdownB);
         GameObject pause = Obj("PauseMenu");
-        Add<PauseMenuController>(pause, "pauseMenuUI", pausePanel, "settingsMenuUI", pauseSettings);
+        Add<PauseMenuController>(pause, "pauseMenuUI", pausePanel, "settingsMenuUI", pauseSettings, "mapUI", mapUI);
         Add<SettingsManager>(pause, "volumeSlider", volume, "sensitivitySlider", sensitivity);
 
         IntroDialogueManager dialogue = Add<IntroDialogueManager>(Obj("IntroDialogue"), "subtitleText", subtitles, "voiceAudioSource", voice,

@@ -34,6 +34,8 @@ public class GrabbableObject : UnityEngine.MonoBehaviour {
     public void Grab(UnityEngine.Transform holdPoint, UnityEngine.Collider playerCollider) {
         this.holdTarget = holdPoint;
         this.isGrabbed = true;
+        // A pending re-enable from an earlier drop must not bring back collision while held.
+        this.StopAllCoroutines();
         int heldLayer = UnityEngine.LayerMask.NameToLayer(this.heldLayerName);
         if ((heldLayer != -1)) {
             this.gameObject.layer = heldLayer;

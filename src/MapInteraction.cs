@@ -1,5 +1,7 @@
 using UnityEngine;
 
+// Runs after PauseMenuController, which leaves Escape to the map while the map is open.
+[DefaultExecutionOrder(1)]
 public class MapInteraction : MonoBehaviour
 {
     public float interactDistance = 3f;

@@ -2,13 +2,15 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Escape handling order: settings panel first, then resume if paused, otherwise pause.
+/// Escape handling order: an open map takes it, then settings panel, then resume if paused,
+/// otherwise pause.
 /// </summary>
 public class PauseMenuController : MonoBehaviour
 {
     [Header("Панели UI")]
     [SerializeField] private GameObject pauseMenuUI;         // Панель паузы
     [SerializeField] private GameObject settingsMenuUI;      // Панель настроек
+    [SerializeField] private GameObject mapUI;               // Карта: Escape закрывает её, а не ставит паузу
 
     [Header("Название сцены главного меню")]
     [SerializeField] private string mainMenuSceneName = "MainMenu"; // Строго название вашей сцены меню!
@@ -33,7 +35,7 @@ public class PauseMenuController : MonoBehaviour
     void Update()
     {
         // Если нажата клавиша ESC
-        if (Input.GetKeyDown(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape) && (mapUI == null || !mapUI.activeSelf))
         {
             // Если мы сейчас находимся в панели настроек, возвращаемся к главному меню паузы
             if (settingsMenuUI != null && settingsMenuUI.activeSelf)

@@ -100,10 +100,14 @@ public class RotatableHandle : MonoBehaviour
         {
             currentAngle += deltaAngle;
 
-            // With limits the angle is clamped, so pushing against a stop does not move the
-            // handle, but TrackRotationProgress below still counts the full mouse delta.
+            // With limits the angle is clamped, and only the part of the step that the stop lets
+            // through is counted by TrackRotationProgress below.
             if (hasLimits)
-                currentAngle = Mathf.Clamp(currentAngle, minAngle, maxAngle);
+            {
+                float clampedAngle = Mathf.Clamp(currentAngle, minAngle, maxAngle);
+                deltaAngle -= currentAngle - clampedAngle;
+                currentAngle = clampedAngle;
+            }
             else
                 currentAngle = NormalizeAngle(currentAngle);
 

@@ -53,9 +53,8 @@ public class TerminalResetTrigger : MonoBehaviour
         if (other.CompareTag(playerTag) || other.GetComponentInParent<CharacterController>() != null)
         {
             isTriggered = true;
-            // The collider is disabled on the first entry whatever triggerOnce says, so this
-            // collider delivers no further entries.
-            GetComponent<Collider>().enabled = false;
+            // With triggerOnce the collider is disabled, so it delivers no further entries.
+            if (triggerOnce) GetComponent<Collider>().enabled = false;
             if (lamp1 != null)
             {
                 lamp1.StopSound();

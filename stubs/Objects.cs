@@ -169,6 +169,8 @@ namespace UnityEngine
             c.Step();
             return c;
         }
+
+        public void StopAllCoroutines() => routines.Clear();
     }
 
     public sealed class Coroutine
@@ -206,4 +208,12 @@ namespace UnityEngine
     public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+
+    /// <summary>Scripts run Start, FixedUpdate and Update in ascending order; 0 without it.</summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class DefaultExecutionOrder : Attribute
+    {
+        public int order { get; }
+        public DefaultExecutionOrder(int order) { this.order = order; }
+    }
 }

@@ -308,6 +308,9 @@ public class JobTests
         Run("key Escape");
         Assert.False(Active("MapUI"));
         Assert.True(Get<PlayerController>("Player").enabled);
+        Assert.False(Active("PausePanel"));
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
     }
 
     [Fact]

@@ -49,14 +49,14 @@ public class DoubleObjectCombiner : UnityEngine.MonoBehaviour {
     /// activated one.
     /// </summary>
     public bool TryClickTarget(UnityEngine.GameObject clickedObject) {
-        bool a = false;
+        bool activated = false;
         if (((clickedObject == this.firstObject) 
                     && (this.firstActivated == false))) {
             this.firstActivated = true;
             this.firstObject.SetActive(false);
             UnityEngine.Debug.Log("Первый объект активирован и скрыт!");
-            a = true;
-            this.StartCoroutine(this.Playe());
+            activated = true;
+            this.StartCoroutine(this.PlayClickVoiceRoutine());
         }
         else {
             if (((clickedObject == this.secondObject) 
@@ -64,8 +64,8 @@ public class DoubleObjectCombiner : UnityEngine.MonoBehaviour {
                 this.secondActivated = true;
                 this.secondObject.SetActive(false);
                 UnityEngine.Debug.Log("Второй объект активирован и скрыт!");
-                a = true;
-                this.StartCoroutine(this.Playe());
+                activated = true;
+                this.StartCoroutine(this.PlayClickVoiceRoutine());
             }
         }
         // Checked on every call, so once both objects are activated, each later call runs
@@ -73,7 +73,7 @@ public class DoubleObjectCombiner : UnityEngine.MonoBehaviour {
         if ((this.firstActivated && this.secondActivated)) {
             this.CompleteCombination();
         }
-        return a;
+        return activated;
     }
     private void CompleteCombination() {
         if ((this.thirdObject != null)) {
@@ -113,7 +113,7 @@ public class DoubleObjectCombiner : UnityEngine.MonoBehaviour {
     /// Both clicks share voiceAudioSource. When a click completes the pair and the continue branch
     /// runs, voiceClip replaces this clip in the same frame.
     /// </summary>
-    private System.Collections.IEnumerator Playe() {
+    private System.Collections.IEnumerator PlayClickVoiceRoutine() {
         if (((this.voiceAudioSource != null) 
                     && (this.voice != null))) {
             this.voiceAudioSource.clip = this.voice;

@@ -34,7 +34,7 @@ public class ScrewdriverItem : MonoBehaviour
 
             // 2. Разворачиваем отвертку на 180° по Y относительно точки в руке,
             // чтобы она не искажалась наклоном игрока.
-            transform.localRotation = (Quaternion.identity * Quaternion.Euler(0, 180f, 0));
+            transform.localRotation = Quaternion.Euler(0, 180f, 0);
         }
         else
         {

@@ -36,7 +36,7 @@ public class ToolItem : MonoBehaviour
         transform.localRotation = Quaternion.identity;
 
         // 2. Поворачиваем лом (по оси движения игрока вперёд/вверх)
-        transform.localRotation = Quaternion.identity * Quaternion.Euler(90f, 0f, 0f); // Поворот вверх
+        transform.localRotation = Quaternion.Euler(90f, 0f, 0f); // Поворот вверх
     }
 
     public void Drop(Vector3 throwDirection)

@@ -28,7 +28,6 @@ public class BrokenDoorInteractable : UnityEngine.MonoBehaviour {
     private UnityEngine.Renderer targetRenderer;
     [UnityEngine.SerializeField()]
     private UnityEngine.Material newMaterial;
-    private bool q = false;
     public void Interact() {
         // The first callback does anything only when nextTriggerObject is assigned. Without it,
         // success plays nothing and leaves the collider enabled. The second callback only plays
